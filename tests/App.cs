@@ -91,6 +91,9 @@ static class App
             {
                 PlayerPrefs.SetString("SaveData_map", string.Concat(board.Select(c => (c == '.' ? 0 : 1) + ";")));
                 PlayerPrefs.SetString("SaveData_tempData", "True;" + score + ";" + string.Join(";", slots) + ";");
+                // As the game that was saved left them.
+                PlayerPrefs.SetString("DIAMOND_NEED", "10");
+                PlayerPrefs.SetString("SAVEMEBYWATCH", "true");
             }
         });
         Do("tap Menu MainMenuButton 0");
