@@ -33,6 +33,9 @@ static class App
         }
     }
 
+    /// <summary>Full but for the diagonal: no 3x3 block fits.</summary>
+    public const string Stuck = ".#########" + "#.########" + "##.#######" + "###.######" + "####.#####" + "#####.####" + "######.###" + "#######.##" + "########.#" + "#########.";
+
     public static string Data;
     public static StringWriter Output;
 

@@ -4,9 +4,6 @@ using Xunit;
 
 public class PlayTests
 {
-    /// <summary>Full but for the diagonal: no 3x3 block fits.</summary>
-    const string Stuck = ".#########" + "#.########" + "##.#######" + "###.######" + "####.#####" + "#####.####" + "######.###" + "#######.##" + "########.#" + "#########.";
-
     [Fact]
     public void BlocksArePlacedOrGoBackAndNewSetsAreDealt()
     {
@@ -47,7 +44,7 @@ public class PlayTests
     [Fact]
     public void StuckOpensRescueAndGemRevivesCost10Then20()
     {
-        App.StartGame(Stuck, 30, 35, 30, 30, 30);
+        App.StartGame(App.Stuck, 30, 35, 30, 30, 30);
         Assert.Null(App.Find("HelpMe"));
         App.Do("wait 2");
         Assert.NotNull(App.Find("HelpMe"));
@@ -69,7 +66,7 @@ public class PlayTests
     [Fact]
     public void RescueReplayStartsANewGame()
     {
-        App.StartGame(Stuck, 30, 5, 30, 30, 30);
+        App.StartGame(App.Stuck, 30, 5, 30, 30, 30);
         App.Do("wait 2", "tap HelpMe ReplayButton", "wait 0.5");
         Assert.Null(App.Find("HelpMe"));
         Assert.Equal(new string('.', 100), App.Board);
@@ -80,7 +77,7 @@ public class PlayTests
     [Fact]
     public void RescueHomeEndsTheGameAndPlayAgainResets()
     {
-        App.StartGame(Stuck, 30, 5, 30, 30, 30);
+        App.StartGame(App.Stuck, 30, 5, 30, 30, 30);
         App.Do("wait 2", "tap HelpMe HomeButton", "wait 0.9");
         Assert.NotNull(App.Find("Loading"));
         App.Do("wait 0.2");
