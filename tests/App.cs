@@ -48,13 +48,14 @@ static class App
         }
         Data = dir ?? Directory.CreateTempSubdirectory("blockpuzzle").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
+        Environment.SetEnvironmentVariable("FB_REQUESTS", null);
         Output = new StringWriter();
         Console.SetOut(Output);
         Console.SetError(Output);
         UnityEngine.Random.InitState(7);
         if (before != null) before();
         Program.Start();
-        Player.Frames(2);
+        Player.Frames(10);
     }
 
     public static void Do(params string[] commands)
