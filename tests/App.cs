@@ -49,6 +49,7 @@ static class App
         Data = dir ?? Directory.CreateTempSubdirectory("blockpuzzle").FullName;
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Data);
         Environment.SetEnvironmentVariable("FB_REQUESTS", null);
+        Environment.SetEnvironmentVariable("LEADERBOARD_URL", null);
         Output = new StringWriter();
         Console.SetOut(Output);
         Console.SetError(Output);

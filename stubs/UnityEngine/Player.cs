@@ -296,6 +296,7 @@ namespace UnityEngine
         /// </summary>
         public static void Frame()
         {
+            _frame++;
             if (_pendingScene >= 0)
             {
                 int index = _pendingScene;
@@ -327,7 +328,6 @@ namespace UnityEngine
             _pendingDestroy.Clear();
             _keysDown.Clear();
             _time += Time.deltaTime;
-            _frame++;
             if (_pendingScene >= 0)
             {
                 int index = _pendingScene;
