@@ -23,6 +23,7 @@ public static class PushNotification
 
     public static void CancelNotification(int id)
     {
-        Console.WriteLine("[Notification] cancel " + id + (_scheduled.Remove(id) ? "" : " (none scheduled in this run)"));
+        _scheduled.Remove(id);
+        Console.WriteLine("[Notification] cancel " + id);
     }
 }

@@ -101,7 +101,10 @@ public class PlayTests
         App.StartGame(null, 0, 5);
         App.Do("tap Game BtnSetting", "toggle _btnMusic", "tap GameSettings BtnMusic");
         Assert.Equal(0, PlayerPrefs.GetInt("MyMusic", 1));
-        App.Do("tap GameSettings Resume", "wait 1.1");
+        App.Do("tap GameSettings Resume", "wait 0.9");
+        Assert.NotNull(App.Find("GameSettings"));
+        App.Do("wait 0.2");
+        Assert.Contains("DISPLAYEDINTER", App.Output.ToString());
         Assert.Null(App.Find("GameSettings"));
         Assert.Null(App.Find("Loading"));
 
