@@ -74,10 +74,6 @@ namespace UnityEngine
         internal bool _inScene;
         internal bool _keep;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -229,7 +225,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return _parent; }
-            set { SetParent(value); }
         }
 
         public int childCount
