@@ -11,17 +11,23 @@ using SimpleJSON;
 /// </summary>
 public class DFB
 {
+    private static bool _isLoginWaiting;
+
     public static void FBInit()
     {
         if (!FB.IsInitialized)
         {
-            FB.Init();
+            FB.Init(() =>
+            {
+                if (_isLoginWaiting) FBLogin();
+            });
         }
     }
 
     public static void FBLogin()
     {
-        // Before Init has completed there is no login dialog to show.
+        // Before Init has completed there is no login dialog to show: the login waits for Init.
+        _isLoginWaiting = !FB.IsInitialized;
         if (FB.IsInitialized)
         {
             FB.LogInWithReadPermissions(new string[] { "public_profile", "user_friends" }, result =>

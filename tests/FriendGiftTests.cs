@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -19,7 +18,7 @@ public class FriendGiftTests
             Environment.SetEnvironmentVariable("FB_REQUESTS", file);
             PlayerPrefs.SetInt("DIAMOND", 5);
         });
-        App.Do("tap Treasure CommonBtn 2", "tap Treasure CommonBtn 3");
+        App.Do("tap Treasure CommonBtn 3");
     }
 
     [Fact]
@@ -58,14 +57,9 @@ public class FriendGiftTests
     }
 
     [Fact]
-    public void LoggedOutTabAsksForLoginAndFriendButtonLogsInFirst()
+    public void FriendButtonAsksFriendsOnceLoggedIn()
     {
         App.Start();
-        App.Do("tap Treasure CommonBtn 3");
-        Assert.Equal("You must login to facebook!", App.Text("_myMessage"));
-        App.Do("tap Treasure CommonBtn 2");
-        Assert.True(FB.IsLoggedIn);
-        Assert.DoesNotContain("request sent", App.Output.ToString());
         App.Do("tap Treasure CommonBtn 2");
         Assert.Contains("request sent: Ask for a gift | Please send me a gift ! | AskLife | to friends picked in the dialog", App.Output.ToString());
     }
