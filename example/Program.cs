@@ -35,7 +35,7 @@ public static class Program
         Player.Frame();
     }
 
-    /// <summary>Runs one command; false on quit.</summary>
+    /// <summary>Runs one command; false on quit. A command that cannot be read prints the list of commands.</summary>
     public static bool Run(string line)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -43,25 +43,33 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                Player.Frames((int)Math.Round(float.Parse(words[1], CultureInfo.InvariantCulture) * 60));
+                if (!float.TryParse(words.ElementAtOrDefault(1), NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) goto default;
+                Player.Frames((int)Math.Round(seconds * 60));
                 break;
             case "key":
-                Player.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                if (!Enum.TryParse(words.ElementAtOrDefault(1), true, out KeyCode key) || !Enum.IsDefined(key)) goto default;
+                Player.PressKey(key);
                 Player.Frame();
                 break;
             case "tap":
+                if (words.Length < 3) goto default;
                 object arg = null;
                 if (words.Length > 3) arg = int.TryParse(words[3], out int number) ? number : string.Join(" ", words.Skip(3));
                 Act(words[1], go => go.SendMessage(words[2], arg));
                 break;
             case "type":
+                if (words.Length < 2) goto default;
                 Act(words[1], go => go.GetComponent<InputField>().text = string.Join(" ", words.Skip(2)));
                 break;
             case "toggle":
+                if (words.Length < 2) goto default;
                 Act(words[1], go => go.GetComponent<Toggle>().isOn = !go.GetComponent<Toggle>().isOn);
                 break;
             case "drag":
-                Drag(int.Parse(words[1]), float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture));
+                if (!int.TryParse(words.ElementAtOrDefault(1), out int slot) || slot < 0 || slot > 2
+                    || !float.TryParse(words.ElementAtOrDefault(2), NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                    || !float.TryParse(words.ElementAtOrDefault(3), NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) goto default;
+                Drag(slot, x, y);
                 break;
             case "show":
                 Console.Write(Show());
@@ -83,9 +91,8 @@ public static class Program
     {
         int index = 0;
         int hash = name.LastIndexOf('#');
-        if (hash > 0)
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index))
         {
-            index = int.Parse(name.Substring(hash + 1));
             name = name.Substring(0, hash);
         }
         return Player.Objects.Where(go => go.activeInHierarchy && (go.name == name || go.name == name + "(Clone)")).ElementAtOrDefault(index);

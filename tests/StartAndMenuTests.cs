@@ -26,6 +26,15 @@ public class StartAndMenuTests
     }
 
     [Fact]
+    public void UnreadableCommandsPrintTheCommandsAndTheRunGoesOn()
+    {
+        App.Start(null, () => PlayerPrefs.SetInt("DIAMOND", 35));
+        App.Do("key Foo", "wait abc", "drag 5 0 0", "tap");
+        Assert.Equal(4, App.Output.ToString().Split("commands: ").Length - 1);
+        Assert.Contains("_myDiamondtxt: 35", Program.Show());
+    }
+
+    [Fact]
     public void SettingsSaveMusicAndName()
     {
         App.Start();
