@@ -130,14 +130,15 @@ public class FriendGiftController : MonoBehaviour
         }
         else
         {
-            // Moves every later request up one row, then drops the last row from the pool, so the
-            // list keeps no gaps.
-            for (int i = mySTT; i < _myItems.Count - 1; i++)
+            // Moves every later shown request up one row, then drops the last shown row from the
+            // pool, so the list keeps no gaps; rows hidden after a shorter list keep old requests.
+            int last = _myItems.FindLastIndex(item => item.gameObject.activeSelf);
+            for (int i = mySTT; i < last; i++)
             {
                 _myItems[i].SetDataRequest(i, _myItems[i + 1].myInfor);
             }
-            _myItems[_myItems.Count - 1].gameObject.SetActive(false);
-            _myItems.Remove(_myItems[_myItems.Count - 1]);
+            _myItems[last].gameObject.SetActive(false);
+            _myItems.Remove(_myItems[last]);
         }
     }
 
@@ -146,9 +147,10 @@ public class FriendGiftController : MonoBehaviour
         SoundController.instance.PlayMusic(1, false);
         // Must be set before the replies start, since ReSortList reads it in their callbacks.
         isRejectAll = true;
+        // Only shown rows are answered; hidden pooled rows still hold requests from an earlier list.
         foreach (ItemFriendGift item in _myItems)
         {
-            item.ReplyRequest(true);
+            if (item.gameObject.activeSelf) item.ReplyRequest(true);
         }
     }
 }

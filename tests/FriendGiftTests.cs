@@ -57,6 +57,20 @@ public class FriendGiftTests
     }
 
     [Fact]
+    public void RowsHiddenAfterAShorterListAreNotAnswered()
+    {
+        StartWithThreeRequests();
+        App.Do("key Y", "tap ItemFriendGift#0 ReplyRequest 1");
+        Assert.Null(App.Find("ItemFriendGift"));
+        Assert.Equal(25, App.Gems);
+
+        App.Do("key T", "key Y", "tap FriendTab BtnAceptAll");
+        Assert.Null(App.Find("ItemFriendGift"));
+        Assert.Equal(45, App.Gems);
+        Assert.DoesNotContain("SendLife | to", App.Output.ToString());
+    }
+
+    [Fact]
     public void FriendButtonAsksFriendsOnceLoggedIn()
     {
         App.Start();
