@@ -34,9 +34,9 @@ public class UserData {
     /// </summary>
     public static int AddDiamond(int number)
     {
-        DIAMOND += number;
+        DIAMOND = GetDiamond() + number;
         PlayerPrefs.SetInt("DIAMOND", DIAMOND);
-        changeDiamondHandlers.Invoke();
+        if (changeDiamondHandlers != null) changeDiamondHandlers.Invoke();
         return DIAMOND;
     }
 }
