@@ -141,7 +141,7 @@ public class FreeGemsScript : MonoBehaviour
                 _numberDiamond.text = "+" + temp;
                 // The stored unlock time is the date only, so the chest opens again at midnight
                 // after the claim day, not a full 24 hours later.
-                _myTimeForGift = _myTime.AddDays(1);
+                _myTimeForGift = _myTime.Date.AddDays(1);
                 // Saved as "year;month;day"; getLastTimeGift and MainMenuScript.isDailyGift both
                 // parse this exact format, so all three must change together.
                 PlayerPrefs.SetString("DAILY_GIFT_TIME", _myTimeForGift.Year + ";" + _myTimeForGift.Month + ";" + _myTimeForGift.Day);

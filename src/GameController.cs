@@ -146,7 +146,7 @@ public class GameController : MonoBehaviour {
         else if (Input.GetKeyDown(KeyCode.P))
         {
             Debug.Log("Chụp ảnh");
-            Application.CaptureScreenshot(Application.persistentDataPath + "Screenshot" + UnityEngine.Random.Range(0,1250).ToString() + ".png");
+            Application.CaptureScreenshot(Application.persistentDataPath + "/Screenshot" + UnityEngine.Random.Range(0,1250).ToString() + ".png");
         }
         else if(Input.GetKeyDown(KeyCode.T))
         {

@@ -73,7 +73,7 @@ public class MainMenuScript : MonoBehaviour
     void Update()
     {
         // Back closes the top screen by checking in a fixed order; with nothing open it quits the
-        // app.
+        // app. The treasure screen waits while the wheel is open on top of it.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             if (_mySCreen.Equals(SCREEN.SETTING))
@@ -96,7 +96,7 @@ public class MainMenuScript : MonoBehaviour
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[2].SetActive(false);
             }
-            else if (_mainObjects[3].activeSelf == true)
+            else if (_mainObjects[3].activeSelf == true && _mainObjects[5].activeSelf == false)
             {
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[3].SetActive(false);
@@ -148,6 +148,10 @@ public class MainMenuScript : MonoBehaviour
             case 1://Setting
                 _mySCreen = SCREEN.SETTING;
                 _myChangeName.text = PlayerPrefs.GetString("NameOfMe", string.Empty);
+                // A music change closed without saving is dropped, as the name is.
+                isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1 ? true : false;
+                _myMussicSettingOn.SetActive(isMusic);
+                _myMussicSettingOff.SetActive(isMusic == true ? false : true);
                 _mainObjects[0].SetActive(true);
                 break;
             case 2://Leaderboard

@@ -158,14 +158,20 @@ public class SpinWheel : MonoBehaviour
             }
         }
 
-        // While no free spin is available, the countdown refreshes once per second.
+        // While no free spin is available, the countdown refreshes once per second, and the free
+        // spin unlocks once the stored midnight has passed.
         if (!isFreeSpin)
         {
             _tempTime += Time.deltaTime;
             if (_tempTime > 1)
             {
                 _tempTime = 0;
-                ShowTime();
+                CheckTime();
+                if (isFreeSpin && !spinning)
+                {
+                    _myTextButton.text = "Free";
+                    _iconGems.SetActive(false);
+                }
             }
         }
 

@@ -57,9 +57,10 @@ public class StartAndMenuTests
         Assert.NotNull(App.Find("Treasure"));
         Assert.NotNull(App.Find("WheelPanel"));
         App.Do("key Escape");
-        Assert.Null(App.Find("Treasure"));
-        App.Do("key Escape");
         Assert.Null(App.Find("WheelPanel"));
+        Assert.NotNull(App.Find("Treasure"));
+        App.Do("key Escape");
+        Assert.Null(App.Find("Treasure"));
         App.Do("tap Menu MainMenuButton 2", "key Escape");
         Assert.Null(App.Find("LeaderBoard"));
         Assert.False(Player.quit);
