@@ -95,7 +95,7 @@ public class BlockScript : MonoBehaviour {
 		}
 		else {
 			// Slots sit 220 apart starting at -220: idInArray 0, 1, 2 gives x = -220, 0, 220.
-			this.transform.localPosition = new Vector3 (-220 + 220 * idInArray, (float)startY);
+			this.transform.localPosition = new Vector3 (-220 + 220 * idInArray, startY);
 			this.transform.localScale = Vector3.one *NormalScale;
 
 			GameController.instance.BlockSound (2);

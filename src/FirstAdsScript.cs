@@ -93,15 +93,15 @@ public class FirstAdsScript : MonoBehaviour
         {
             if (number % 3 == 0)
             {
-                mynumber.text = ". .".ToString();
+                mynumber.text = ". .";
             }
             else if (number % 3 == 1)
             {
-                mynumber.text = ". . .".ToString();
+                mynumber.text = ". . .";
             }
             else
             {
-                mynumber.text = ".".ToString();
+                mynumber.text = ".";
             }
             oldnumber = number;
             // Closes the splash when the countdown reaches zero, even if no ad finished.

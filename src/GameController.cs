@@ -818,10 +818,10 @@ public class GameController : MonoBehaviour {
         curPosition = curPosition + firstCell * BlockScript.ClickScale;
 
         // Rounds so a drop snaps to the nearest cell instead of the one to its lower left.
-        indexX = (int)Math.Round((double)((curPosition.x - startX) / stepUp));
+        indexX = (int)Math.Round((curPosition.x - startX) / stepUp);
         if (indexX < 0 || indexX > 9) return -1;
 
-        indexY = (int)Math.Round((double)((curPosition.y - startY) / -stepUp));
+        indexY = (int)Math.Round((curPosition.y - startY) / -stepUp);
         if (indexY < 0 || indexY > 9) return -1;
 
         return indexY * 10 + indexX;

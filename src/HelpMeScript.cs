@@ -51,7 +51,7 @@ public class HelpMeScript : MonoBehaviour
         {
             GameController.instance.SaveMeSuccessed();
             GameController.isHelpMe = false;
-            gameObject.SetActive(false); ;
+            gameObject.SetActive(false);
         }
     }
 
@@ -91,7 +91,7 @@ public class HelpMeScript : MonoBehaviour
             PlayerPrefs.SetString("DIAMOND_NEED", _numberDiamondNeed.ToString());
             GameController.instance.SaveMeSuccessed();
             GameController.isHelpMe = false;
-            gameObject.SetActive(false); ;
+            gameObject.SetActive(false);
         }
         else
         {

@@ -28,7 +28,7 @@ public class MainMenuScript : MonoBehaviour
     void Awake()
     {
         _instance = this;
-        isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1 ? true : false;
+        isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1;
         AudioListener.volume = isMusic ? 1 : 0;
     }
 
@@ -40,7 +40,7 @@ public class MainMenuScript : MonoBehaviour
         DFB.CheckRequest();
         UserData.GetDiamond();
         _myMussicSettingOn.SetActive(isMusic);
-        _myMussicSettingOff.SetActive(isMusic == true ? false : true);
+        _myMussicSettingOff.SetActive(!isMusic);
         _myChangeName.text= PlayerPrefs.GetString("NameOfMe",string.Empty);
         _mySCreen = SCREEN.MAIN;
         // Opens the treasure screen at once when the chest is ready; the wheel then opens on top
@@ -91,12 +91,12 @@ public class MainMenuScript : MonoBehaviour
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[2].SetActive(false);
             }
-            else if (_mainObjects[2] != null && _mainObjects[2].activeSelf == true)
+            else if (_mainObjects[2] != null && _mainObjects[2].activeSelf)
             {
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[2].SetActive(false);
             }
-            else if (_mainObjects[3].activeSelf == true && _mainObjects[5].activeSelf == false)
+            else if (_mainObjects[3].activeSelf && !_mainObjects[5].activeSelf)
             {
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[3].SetActive(false);
@@ -105,10 +105,10 @@ public class MainMenuScript : MonoBehaviour
             {
                 _mySCreen = SCREEN.MAIN;
                 _mainObjects[4].SetActive(false);
-            } else if (_mainObjects[5].activeSelf == true)
+            } else if (_mainObjects[5].activeSelf)
             {
                 // The wheel cannot be closed while it is spinning.
-                if (SpinWheel.spinning == false)
+                if (!SpinWheel.spinning)
                 {
                     _mySCreen = SCREEN.MAIN;
                     _mainObjects[5].SetActive(false);
@@ -149,9 +149,9 @@ public class MainMenuScript : MonoBehaviour
                 _mySCreen = SCREEN.SETTING;
                 _myChangeName.text = PlayerPrefs.GetString("NameOfMe", string.Empty);
                 // A music change closed without saving is dropped, as the name is.
-                isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1 ? true : false;
+                isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1;
                 _myMussicSettingOn.SetActive(isMusic);
-                _myMussicSettingOff.SetActive(isMusic == true ? false : true);
+                _myMussicSettingOff.SetActive(!isMusic);
                 _mainObjects[0].SetActive(true);
                 break;
             case 2://Leaderboard
@@ -185,7 +185,7 @@ public class MainMenuScript : MonoBehaviour
         {
             isMusic=!isMusic;
             _myMussicSettingOn.SetActive(isMusic);
-            _myMussicSettingOff.SetActive(isMusic == true ? false : true);
+            _myMussicSettingOff.SetActive(!isMusic);
             SoundController.instance.PlayMusic(1, false);
             return;
         }

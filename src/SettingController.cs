@@ -9,7 +9,7 @@ public class SettingController : MonoBehaviour
     private void OnEnable()
     {
         // A missing key counts as music on.
-        isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1 ? true : false;
+        isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1;
         // The toggle is shown inverted: on means muted.
         _btnMusic.isOn = !isMusic;
         SoundController.instance.PlayMusic(1, false);

@@ -105,8 +105,8 @@ public class SpinWheel : MonoBehaviour
     }
 
     public Transform[] _myChilds;
-    private UnityEngine.Color32 pinkColor = new UnityEngine.Color32(214, 58, 137, 255);
-    private UnityEngine.Color32 grayColor = new UnityEngine.Color32(55, 55, 55, 255);
+    private Color32 pinkColor = new Color32(214, 58, 137, 255);
+    private Color32 grayColor = new Color32(55, 55, 55, 255);
 
     private float _timeAutoStop;
 
