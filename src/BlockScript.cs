@@ -8,13 +8,11 @@ public class BlockScript : MonoBehaviour {
 	public int idBlock ;
 	private int idColor ;
 
-	Vector3 screenPoint;
 	Vector3 offset;
 	Vector3 scanPos;
 	Vector3 curScreenPoint ;
 	Vector3 curPosition ;
 
-	Vector3 lastPosition;
 	private Vector3 StepMove;
 	private int isCompleteMove;
 

@@ -27,9 +27,6 @@ public class GameController : MonoBehaviour {
     int tempIndex;
 
     public GameObject _cellPrefabs;
-    GameObject _tempObject;
-    GameObject _tempObject2;
-    int ModeGame;
     public Text _txtBEST;
     public Text _txtYOUR;
 
@@ -70,7 +67,6 @@ public class GameController : MonoBehaviour {
     public GameObject MagicBlock;
 
     GameObject _myMagic;
-    GameObject tempObjectMagic;
     int oldIDBLOCK = -1;
 
     AudioClip _audioPickup;
