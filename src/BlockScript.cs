@@ -20,7 +20,7 @@ public class BlockScript : MonoBehaviour {
 
 	private Image tempImg;
 
-	private int tempIndex,oldIdex;
+	private int tempIndex,oldIndex;
 
 	public static int startY = -350,startX = 460;
 	public static float NormalScale = 0.6f,ClickScale = 1f;
@@ -64,7 +64,7 @@ public class BlockScript : MonoBehaviour {
 		 offset = scanPos - Camera.main.ScreenToWorldPoint (new Vector3 (Input.mousePosition.x, Input.mousePosition.y));
 		GameController.instance.BlockSound(0);
 
-		oldIdex =-1;
+		oldIndex =-1;
 	}
 
 	void OnMouseDrag() {
@@ -77,9 +77,9 @@ public class BlockScript : MonoBehaviour {
 		tempIndex = GameController.instance.getIndexOfBlock (this.transform.localPosition, this.transform.GetChild (0).localPosition);
 
 		// Preview is redrawn only when the board index changes, not on every drag frame.
-		if (tempIndex != oldIdex) {
+		if (tempIndex != oldIndex) {
 			GameController.instance.ShowMagicBlock (GameController.instance.isAvailablePickDown (idBlock, tempIndex, idColor, false), idBlock, tempIndex, this.transform.GetChild (0).localPosition);			
-			oldIdex = tempIndex;
+			oldIndex = tempIndex;
 		}
 	}
 
@@ -123,7 +123,7 @@ public class BlockScript : MonoBehaviour {
 	/// Increments the shared counter at most once per block, at the first of the 100 board indices
 	/// that fits.
 	/// </summary>
-	public void checkAvailabe()
+	public void checkAvailable()
 	{
 		for (int a = 0; a < 100; a++) {
 			

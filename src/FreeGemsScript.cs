@@ -94,7 +94,7 @@ public class FreeGemsScript : MonoBehaviour
         {
             case 0://back btn
                 gameObject.SetActive(false);
-                MainMenuScript._mySCreen = SCREEN.MAIN;
+                MainMenuScript._myScreen = SCREEN.MAIN;
                 break;
             case 2:
                 if (Facebook.Unity.FB.IsLoggedIn)

@@ -48,7 +48,7 @@ public class GameController : MonoBehaviour {
     public Sprite[] _myColorBlocks = new Sprite[10];
 
     int[] dataInBlocks = new int[100];
-    List<int> countComPlete = new List<int>();
+    List<int> countComplete = new List<int>();
 
     private Color32[] _mycolorEffects = new Color32[10] {
         new Color32(185,195,216,255),
@@ -178,21 +178,21 @@ public class GameController : MonoBehaviour {
             counterOver--;
         }else
         {
-            if(countComPlete.Count > 0)
+            if(countComplete.Count > 0)
             {
                 // Falls by 2 each frame from 20, so it is always even and the modulo check below
                 // always passes; one cell per line is cleared per frame for ten frames.
                 tempCount -= 2;
                 if(tempCount % 2 == 0)
                 {
-                    for(int i = 0; i < countComPlete.Count; i++)
+                    for(int i = 0; i < countComplete.Count; i++)
                     {
                         // Clears one cell per listed line each even step. tempCount runs 18, 16,
                         // ... 0, so 9 - tempCount/2 walks 0 to 9 and each line empties from one
                         // end to the other over ten frames. Entries below 10 are columns (row
                         // varies); 10 and up are rows, with entry - 10 giving the row.
-                        if (countComPlete[i] < 10) tempIndex = ((9 - tempCount/2) * 10) + countComPlete[i];
-                        else tempIndex = ((countComPlete[i] - 10) * 10) + (9 - tempCount / 2);
+                        if (countComplete[i] < 10) tempIndex = ((9 - tempCount/2) * 10) + countComplete[i];
+                        else tempIndex = ((countComplete[i] - 10) * 10) + (9 - tempCount / 2);
                         dataInBlocks[tempIndex] = 0;
                         CellsManager._instance.DeActiveCell(tempIndex);
                     }
@@ -205,11 +205,11 @@ public class GameController : MonoBehaviour {
                     tempCount = 20;
                     // bonusComplete is indexed by how many lines cleared at once, so the array
                     // allows at most six lines in one drop: 1 line gives 20, 2 give 50, 3 give 80.
-                    // A seventh entry in countComPlete would index past the end.
-                    numberScoreAdd = bonusComplete[countComPlete.Count];
+                    // A seventh entry in countComplete would index past the end.
+                    numberScoreAdd = bonusComplete[countComplete.Count];
                     _myScore += numberScoreAdd;                  
                     SoundController.instance.PlayMusic(UnityEngine.Random.Range(0, 1250) % 3 + 3);
-                    countComPlete.Clear();
+                    countComplete.Clear();
                     // Set to false in setCell as soon as any line is found complete.
                     isCompleteEat = true;
                 }
@@ -266,7 +266,7 @@ public class GameController : MonoBehaviour {
         }
     }
 
-    public bool checkCompleteColum(int index)
+    public bool checkCompleteColumn(int index)
     {
         if (dataInBlocks[index] == 0) return false;
         if (dataInBlocks[index + 10] == 0) return false;
@@ -792,12 +792,12 @@ public class GameController : MonoBehaviour {
         // last cell placed in each column or row of a shape is the one left with the check on, so
         // the line is checked only after all of the piece's cells in it are filled. Disabling the
         // check on a cell that ends a line would miss that clear.
-        if (checkC && checkCompleteColum(index % 10)) countComPlete.Add(index % 10);
+        if (checkC && checkCompleteColumn(index % 10)) countComplete.Add(index % 10);
         // Rows are stored as 10 + row so a single list holds both kinds: 0-9 are columns, 10-19
         // are rows. Example: index 47 gives column 7 and row entry 14.
-        if (checkR && checkCompleteRow(index / 10)) countComPlete.Add(10 + index / 10);
+        if (checkR && checkCompleteRow(index / 10)) countComplete.Add(10 + index / 10);
         // Any pending line blocks further play until Update has animated and scored it.
-        if (countComPlete.Count != 0) isCompleteEat = false;
+        if (countComplete.Count != 0) isCompleteEat = false;
     }
 
 
@@ -827,7 +827,7 @@ public class GameController : MonoBehaviour {
     /// Shows a grey preview of the piece at the cell it would drop on. The prefab is rebuilt only
     /// when the piece id changes; otherwise only its position moves.
     /// </summary>
-    public void ShowMagicBlock(bool isEnable, int idBlock, int index, Vector3 _offest)
+    public void ShowMagicBlock(bool isEnable, int idBlock, int index, Vector3 _offset)
     {
         if (isEnable)
         {
@@ -847,7 +847,7 @@ public class GameController : MonoBehaviour {
                 _myMagic.transform.localScale = Vector3.one * BlockScript.ClickScale;
                 // Shifts the preview back by the scaled first-cell offset so its anchor cell sits
                 // on the target index.
-                _myMagic.transform.localPosition = Vector3.zero - _offest * BlockScript.ClickScale;
+                _myMagic.transform.localPosition = Vector3.zero - _offset * BlockScript.ClickScale;
                 foreach (Transform child in _myMagic.transform)
                 {
                     child.GetComponent<Image>().color = new Color32(150, 150, 150, 255);

@@ -53,13 +53,13 @@ public class GenerateTemplateBlocks : MonoBehaviour
         if (isNeedCheck && GameController.isCompleteEat)
         {
             isNeedCheck = false;
-            // Each remaining block's checkAvailabe is expected to raise this counter for every
-            // spot it fits; zero means no move is left.
+            // Each remaining block's checkAvailable raises this counter once if it fits anywhere;
+            // zero means no move is left.
             countAvailablePosi = 0;
             for (int i = 0; i < 3; i++)
             {
                 if (blocksInBottoms[i] != null)
-                    blocksInBottoms[i].checkAvailabe();
+                    blocksInBottoms[i].checkAvailable();
             }
             if (countAvailablePosi == 0)
             {

@@ -73,11 +73,11 @@ public class LeaderBoardController : MonoBehaviour
                     _myRank.text = item["stt"].Value + "th";
                 }
                 _myScore.text = item["score"].Value;
-                int _socre= int.Parse(item["score"].Value);
+                int _score= int.Parse(item["score"].Value);
                 // A higher score from the server replaces the local best.
-                if (_socre > _myBest)
+                if (_score > _myBest)
                 {
-                    PlayerPrefs.SetInt("BEST_SCORE", _socre);
+                    PlayerPrefs.SetInt("BEST_SCORE", _score);
                 }   
             }
             // Only ranks 1 to 6 get a row; each row object is built once and reused on later
@@ -100,6 +100,6 @@ public class LeaderBoardController : MonoBehaviour
     {
         SoundController.instance.PlayMusic(0, false);
         gameObject.SetActive(false);
-        MainMenuScript._mySCreen = SCREEN.MAIN;
+        MainMenuScript._myScreen = SCREEN.MAIN;
     }
 }

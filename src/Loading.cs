@@ -11,16 +11,16 @@ public class Loading : MonoBehaviour
     public static String LOADINGADS = string.Empty;
 
     public delegate void OnCompleteAds();
-    private static OnCompleteAds kc;
+    private static OnCompleteAds completedHandlers;
     public static event OnCompleteAds OnCompleted
     {
         add
         {
-            kc += value;
+            completedHandlers += value;
         }
         remove
         {
-            kc -= value;
+            completedHandlers -= value;
         }
     }
 
@@ -45,7 +45,7 @@ public class Loading : MonoBehaviour
             }
             FenvoRoManage.ShowAds(false, true, false);
             // There must be at least one listener before time runs out, or this call throws.
-            kc();
+            completedHandlers();
             gameObject.SetActive(false);
         }
     }

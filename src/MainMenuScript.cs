@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Main menu: opens the sub-screens and handles the back key for each of them by checking
-/// _mySCreen.
+/// _myScreen.
 /// </summary>
 public class MainMenuScript : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class MainMenuScript : MonoBehaviour
 
     public Text _myDiamondtxt;
     
-    public static SCREEN _mySCreen;
+    public static SCREEN _myScreen;
     public InputField _myChangeName;
     public GameObject _myMussicSettingOn, _myMussicSettingOff;
     private bool isMusic;
@@ -42,7 +42,7 @@ public class MainMenuScript : MonoBehaviour
         _myMussicSettingOn.SetActive(isMusic);
         _myMussicSettingOff.SetActive(!isMusic);
         _myChangeName.text= PlayerPrefs.GetString("NameOfMe",string.Empty);
-        _mySCreen = SCREEN.MAIN;
+        _myScreen = SCREEN.MAIN;
         // Opens the treasure screen at once when the chest is ready; the wheel then opens on top
         // of it every time.
         if (isDailyGift())
@@ -76,41 +76,41 @@ public class MainMenuScript : MonoBehaviour
         // app. The treasure screen waits while the wheel is open on top of it.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (_mySCreen.Equals(SCREEN.SETTING))
+            if (_myScreen.Equals(SCREEN.SETTING))
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[0].SetActive(false);
             }
-            else if (_mySCreen.Equals(SCREEN.LEADERBOARD))
+            else if (_myScreen.Equals(SCREEN.LEADERBOARD))
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[1].SetActive(false);
             }
-            else if (_mySCreen.Equals(SCREEN.SHOP))
+            else if (_myScreen.Equals(SCREEN.SHOP))
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[2].SetActive(false);
             }
             else if (_mainObjects[2] != null && _mainObjects[2].activeSelf)
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[2].SetActive(false);
             }
             else if (_mainObjects[3].activeSelf && !_mainObjects[5].activeSelf)
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[3].SetActive(false);
             }
-            else if (_mySCreen.Equals(SCREEN.MOREGEMS))
+            else if (_myScreen.Equals(SCREEN.MOREGEMS))
             {
-                _mySCreen = SCREEN.MAIN;
+                _myScreen = SCREEN.MAIN;
                 _mainObjects[4].SetActive(false);
             } else if (_mainObjects[5].activeSelf)
             {
                 // The wheel cannot be closed while it is spinning.
                 if (!SpinWheel.spinning)
                 {
-                    _mySCreen = SCREEN.MAIN;
+                    _myScreen = SCREEN.MAIN;
                     _mainObjects[5].SetActive(false);
                 }
             }
@@ -137,7 +137,7 @@ public class MainMenuScript : MonoBehaviour
                 // 5 gems are needed to start a game.
                 if (UserData.DIAMOND < 5)
                 {
-                    _mySCreen = SCREEN.MOREGEMS;
+                    _myScreen = SCREEN.MOREGEMS;
                     _mainObjects[4].SetActive(true);
                 }
                 else
@@ -146,7 +146,7 @@ public class MainMenuScript : MonoBehaviour
                 }
                 break;
             case 1://Setting
-                _mySCreen = SCREEN.SETTING;
+                _myScreen = SCREEN.SETTING;
                 _myChangeName.text = PlayerPrefs.GetString("NameOfMe", string.Empty);
                 // A music change closed without saving is dropped, as the name is.
                 isMusic = PlayerPrefs.GetInt("MyMusic", 1) == 1;
@@ -155,23 +155,23 @@ public class MainMenuScript : MonoBehaviour
                 _mainObjects[0].SetActive(true);
                 break;
             case 2://Leaderboard
-                _mySCreen = SCREEN.LEADERBOARD;
+                _myScreen = SCREEN.LEADERBOARD;
                 _mainObjects[1].SetActive(true);
                 break;
             case 3://vote app
                 FenvoRoManage.VoteMe(Application.bundleIdentifier);
                 break;
             case 4://Shop
-                _mySCreen = SCREEN.SHOP;
+                _myScreen = SCREEN.SHOP;
                 ShowShop();
                 _mainObjects[2].SetActive(true);
                 break;
             case 5://Treasure
-                _mySCreen = SCREEN.TREASURE;
+                _myScreen = SCREEN.TREASURE;
                 _mainObjects[3].SetActive(true);
                 break;
             case 6://spin
-                _mySCreen = SCREEN.WHEEL;
+                _myScreen = SCREEN.WHEEL;
                 _mainObjects[5].SetActive(true);
                 break;
         }
@@ -196,7 +196,7 @@ public class MainMenuScript : MonoBehaviour
             AudioListener.volume = isMusic ? 1 : 0;
             CompleteChangeName();
         }
-        _mySCreen = SCREEN.MAIN;
+        _myScreen = SCREEN.MAIN;
         _mainObjects[0].SetActive(false);
     }
 

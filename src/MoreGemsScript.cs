@@ -48,12 +48,12 @@ public class MoreGemsScript : MonoBehaviour
             FenvoRoManage.ShowRewardedVideo();
         } else if (id == 1)//show Shop
         {
-            MainMenuScript._mySCreen = SCREEN.SHOP;
+            MainMenuScript._myScreen = SCREEN.SHOP;
             _mainMenu.ShowShop();
             gameObject.SetActive(false);
         } else if (id == 2)//show Treasure
         {
-            MainMenuScript._mySCreen = SCREEN.TREASURE;
+            MainMenuScript._myScreen = SCREEN.TREASURE;
             _treasurePanel.SetActive(true);
             gameObject.SetActive(false);
         }

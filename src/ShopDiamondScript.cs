@@ -37,7 +37,7 @@ public class ShopDiamondScript : MonoBehaviour
     {
         SoundController.instance.PlayMusic(0, false);        
         gameObject.SetActive(false);
-        MainMenuScript._mySCreen = SCREEN.MAIN;
+        MainMenuScript._myScreen = SCREEN.MAIN;
     }
 
     void LateUpdate()

@@ -355,7 +355,7 @@ public class SpinWheel : MonoBehaviour
         // Exit is ignored while the wheel turns.
         if (!spinning)
         {
-            MainMenuScript._mySCreen = SCREEN.MAIN;
+            MainMenuScript._myScreen = SCREEN.MAIN;
             totalObject.SetActive(false);
         }
     }
