@@ -77,9 +77,7 @@ public class FriendGiftController : MonoBehaviour
         }
         _myMessage.text = string.Empty;
         _btnAceptAll.SetActive(true);
-        // The height follows stepItem (130) per row; changing stepItem needs this constant changed
-        // too.
-        _transformView.sizeDelta = new Vector2(620, data.Length * 130);
+        _transformView.sizeDelta = new Vector2(620, data.Length * stepItem);
         for (int i = 0; i < data.Length; i++)
         {            
             if (i < _myItems.Count)

@@ -22,7 +22,7 @@ public class LeaderBoardController : MonoBehaviour
         }
         _myScore.text = string.Empty;
         _myRank.text = string.Empty;
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < _myItems.Length; i++)
         {
             if (_myItems[i] != null)
             {
@@ -82,7 +82,7 @@ public class LeaderBoardController : MonoBehaviour
             }
             // Only ranks 1 to 6 get a row; each row object is built once and reused on later
             // openings.
-            if (id <= 6)
+            if (id <= _myItems.Length)
             {
                 if (_myItems[id - 1] == null)
                 {

@@ -253,7 +253,7 @@ public class SpinWheel : MonoBehaviour
         // example, 22 gives 22−20=2, then 2−5<0, so prize 1.
         int random = UnityEngine.Random.Range(0, 1250) % 100;
 
-        for (_i = 0; _i < 8; _i++)
+        for (_i = 0; _i < _percents.Length; _i++)
         {
             random -= _percents[_i];
             if (random < 0) break;
@@ -397,7 +397,7 @@ public class SpinWheel : MonoBehaviour
     private int CalculateTreasure()
     {
         int random = UnityEngine.Random.Range(0, 1250) % 100;
-        for (_i = 0; _i < 10; _i++)
+        for (_i = 0; _i < _percentValue.Length; _i++)
         {
             random -= _percentValue[_i];
             if (random < 0) break;
